@@ -177,8 +177,8 @@ public class MovementAnimator : MonoBehaviour {
 		}
 		string path = "elevator_" + elevator;
 		path = path + "/cabin/3D_Buttons/" + button;
-		Button3D b = GameObject.Find(path).GetComponent<Button3D>();
-		b.Activate();
+		TextButton b = GameObject.Find(path).GetComponent<TextButton>();
+		b.activate();
 	}
 
 	public void TurnButtonOff(char elevator, int button) {
@@ -194,8 +194,8 @@ public class MovementAnimator : MonoBehaviour {
 		string path = "elevator_" + elevator;
 		path = path + "/cabin/3D_Buttons/" + button;
 		Debug.Log("deactivated " + path);
-		Button3D b = GameObject.Find(path).GetComponent<Button3D>();
-		b.Deactivate();
+		TextButton b = GameObject.Find(path).GetComponent<TextButton>();
+		b.deactivate();
 	}
 	
 	public void ResetCabinPosition(char elevator) {

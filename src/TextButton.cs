@@ -21,8 +21,8 @@ public class TextButton : MonoBehaviour {
 
 	void OnMouseDown() {
 		Debug.Log(code);
-		// Requires a scene object named SerialPortObject carrying SerialPortCommunications.
-		GameObject.Find("SerialPortObject").GetComponent<SerialPortCommunications>().Write(code);
+		// Requires a scene object named Main Object carrying SerialPortCommunications.
+		GameObject.Find("Main Object").GetComponent<SerialPortCommunications>().Write(code);
 	}
 
 	void OnMouseEnter() {
