@@ -58,7 +58,7 @@ namespace UnityEngine {
 		/// A name, or names joined by '/', matching the end of an object's path from the root.
 		/// </summary>
 		public static GameObject Find(string name) {
-			return all.FirstOrDefault(o => o.Path() == name || o.Path().EndsWith("/" + name));
+			return all.FirstOrDefault(o => ("/" + o.Path()).EndsWith("/" + name));
 		}
 
 		/// <summary>
