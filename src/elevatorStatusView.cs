@@ -33,7 +33,6 @@ public class elevatorStatusView : MonoBehaviour {
 		float y_offset = Screen.height/3;
 		// The panel is placed against the right screen edge.
 		position = new Rect(Screen.width-position.width, y_start + y_offset*(view_num-1), position.width, position.height);
-		GUI.Label(new Rect(position.x, position.y, position.width, position.height), elevator);
 		elevatorRect = new Rect(position.x, position.y, position.width, position.height);
 		cabinRect = new Rect( position.x, position.y + position.height*1, position.width, position.height );
 		floorRect = new Rect( position.x, position.y + position.height*2, position.width, position.height );
@@ -74,6 +73,7 @@ public class elevatorStatusView : MonoBehaviour {
 	
 	void DrawLabels() {
 		string curr_movement = "cabin: " + movement;
+		GUI.Label(elevatorRect, elevator);
 		GUI.Label(cabinRect, curr_movement); // [DEBUG]
 		GUI.Label(floorRect, "floor: " + floor.ToString()); // [DEBUG]
 		GUI.Label(doorsRect, "doors: " + doors); // [DEBUG]

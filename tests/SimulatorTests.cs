@@ -124,6 +124,7 @@ public class SimulatorTests {
 	public void CabinRisesReportsTheFloorAndStopsThere() {
 		MovementAnimator animator = Simulate();
 		Send("ds");
+		Assert.True(Shows(1, "direita"));
 		Assert.True(Shows(1, "cabin: ascending"));
 		Until(() => Shows(1, "floor: 1"));
 		Assert.True(Shows(1, "position: " + animator.GetMilimeterPosition('d')));
