@@ -203,9 +203,9 @@ public class MovementAnimator : MonoBehaviour {
 		if(cabin == null) return;
 		GameObject counterWeight = elevator==right?counterWeightR:elevator==central?counterWeightC:elevator==left?counterWeightL:null;
 		if(counterWeight == null) return;
-		// Translating by -y returns the cabin to height 0.
+		// Translating by -y returns the cabin to height 0; the counterweight moves the opposite way.
+		counterWeight.transform.Translate(new Vector3(0, cabin.transform.position.y, 0));
 		cabin.transform.Translate(new Vector3(0, -cabin.transform.position.y, 0));
-		counterWeight.transform.Translate(new Vector3(0, counterWeight.transform.position.y, 0));
 	}
 
 
