@@ -352,7 +352,6 @@ public class MovementAnimator : MonoBehaviour {
 		
 		// inicializando ElevadorDireita
 		float status_x = Screen.width-100;
-		float status_y = Screen.height/3 - Screen.height/3;
 		status_elevR = GameObject.Find("Main Object/status view/direita").GetComponent<elevatorStatusView>();
 		// The status views are laid out by their index 1..3; the x and y passed here are not used
 		// for placement.

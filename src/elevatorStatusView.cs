@@ -27,9 +27,9 @@ public class elevatorStatusView : MonoBehaviour {
 	public void init(string elevator, elevator_stm stm, int view_num, float x, float y) {
 		this.elevator = elevator;
 		this.stm = stm;
-		// The first two terms cancel, so panels start at height/12.5 and are spaced one third of
-		// the screen apart. For view_num 1..3 at 750 px: y = 60, 310, 560.
-		float y_start = Screen.height/3 - Screen.height/3 + Screen.height/12.5f;
+		// Panels start at height/12.5 and are spaced one third of the screen apart. For view_num
+		// 1..3 at 750 px: y = 60, 310, 560.
+		float y_start = Screen.height/12.5f;
 		float y_offset = Screen.height/3;
 		// The panel is placed against the right screen edge.
 		position = new Rect(Screen.width-position.width, y_start + y_offset*(view_num-1), position.width, position.height);
