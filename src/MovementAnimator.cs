@@ -100,14 +100,10 @@ public class MovementAnimator : MonoBehaviour {
 	/// </summary>
 	public int GetMilimeterPosition(char elevator) {
 			switch(elevator) {
-			case right: {
-				Vector3 pos = cabinR.transform.position;
-				return ((int)((pos.y * SCALE) - ELEVATION_OFFSET));
-			}
-			case central: {
-				Vector3 pos = cabinC.transform.position;
-				return ((int)((pos.y * SCALE) - ELEVATION_OFFSET));
-			}
+			case right:
+				return ((int)((cabinR.transform.position.y * SCALE) - ELEVATION_OFFSET));
+			case central:
+				return ((int)((cabinC.transform.position.y * SCALE) - ELEVATION_OFFSET));
 			case left:
 				return ((int)((cabinL.transform.position.y * SCALE) - ELEVATION_OFFSET));
 			default:
