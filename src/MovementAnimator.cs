@@ -162,13 +162,13 @@ public class MovementAnimator : MonoBehaviour {
 	public void TurnButtonOn(char elevator, int button) {
 		// Maps the protocol ids to the scene's L/C/R suffixes. The button's object name must equal
 		// its number.
-		if(elevator == 'e') {
+		if(elevator == left) {
 			elevator = 'L';
 		}
-		if(elevator == 'c') {
+		if(elevator == central) {
 			elevator = 'C';
 		}
-		if(elevator == 'd') {
+		if(elevator == right) {
 			elevator = 'R';
 		}
 		string path = "elevator_" + elevator;
@@ -178,13 +178,13 @@ public class MovementAnimator : MonoBehaviour {
 	}
 
 	public void TurnButtonOff(char elevator, int button) {
-		if(elevator == 'e') {
+		if(elevator == left) {
 			elevator = 'L';
 		}
-		if(elevator == 'c') {
+		if(elevator == central) {
 			elevator = 'C';
 		}
-		if(elevator == 'd') {
+		if(elevator == right) {
 			elevator = 'R';
 		}
 		string path = "elevator_" + elevator;
