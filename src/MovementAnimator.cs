@@ -140,13 +140,13 @@ public class MovementAnimator : MonoBehaviour {
 		// Adding the margin first rounds to the nearest floor. 4900 mm gives 5050/5000 = floor 1,
 		// window 4850..5150, aligned. 4800 gives floor 0, not aligned.
 		int floor = (position+MovementAnimator.FLOOR_MARGIN)/MovementAnimator.FLOOR_DIV;
-		bool b = false;
+		bool aligned = false;
 		if((position < ((floor*MovementAnimator.FLOOR_DIV)+MovementAnimator.FLOOR_MARGIN)) && (position > ((floor*MovementAnimator.FLOOR_DIV)-MovementAnimator.FLOOR_MARGIN))) {
-			b = true;
+			aligned = true;
 			selector.Align(floor, elevator);
 		}
 		// Runs for every elevator every frame, so this logs three lines per frame.
-		Debug.Log(elevator + "x" + GetMilimeterPosition(elevator) + " " + floor + " alignment: " + b);
+		Debug.Log(elevator + "x" + GetMilimeterPosition(elevator) + " " + floor + " alignment: " + aligned);
 	}
 	
 	public bool CheckFloorAligned(char elevator) {
