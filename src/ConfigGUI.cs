@@ -18,7 +18,7 @@ public class ConfigGUI : MonoBehaviour {
 	private Rect WELCOME_RECT = new Rect(BASE_RECT.x - (WELCOME_LABEL.Length/2)*FONT_WIDTH/2, BASE_RECT.y - BASE_RECT.height, (WELCOME_LABEL.Length*FONT_WIDTH), BASE_RECT.height);
 	private Rect ABOUTTXT_RECT = new Rect(BASE_RECT.x - BASE_RECT.width*1.5f, BASE_RECT.y*0.75f, 500, 500);
 	private Rect ABOUTBTN_RECT = new Rect(BASE_RECT.x - BASE_RECT.width/2, BASE_RECT.y + BASE_RECT.height*4, (ABOUT_CAPTION.Length)*FONT_WIDTH, BASE_RECT.height);
-	private Rect VERSION_RECT = new Rect(BASE_RECT.x - BASE_RECT.width/2, BASE_RECT.y + BASE_RECT.height*7 + (25 ), BASE_RECT.width, BASE_RECT.height);
+	private Rect VERSION_RECT = new Rect(BASE_RECT.x - BASE_RECT.width/2, BASE_RECT.y + BASE_RECT.height*7 + 25, BASE_RECT.width, BASE_RECT.height);
 	private Rect PORT_CONFIRM = new Rect(BASE_RECT.x - BASE_RECT.width - 20, BASE_RECT.y, BASE_RECT.width + 20, BASE_RECT.height*3);
 	private Rect BAUD_CONFIRM = new Rect(BASE_RECT.x, BASE_RECT.y, BASE_RECT.width + 20, BASE_RECT.height*3);
 	private Rect CONNECT = new Rect(BASE_RECT.x - BASE_RECT.width/2, BASE_RECT.y + BASE_RECT.height*5, BASE_RECT.width, BASE_RECT.height);
